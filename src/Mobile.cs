@@ -1,0 +1,118 @@
+using Android;
+using Android.App;
+using System;
+using System.Collections.Generic;
+using Microsoft.Maui;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Layouts;
+using Microsoft.Maui.Controls.Internals;
+using System.Collections.ObjectModel;
+using Microsoft.Maui.Graphics;
+using Microsoft.Maui.Controls.Shapes;
+using static Android.Provider.ContactsContract;
+using Microsoft.Maui.Storage;
+using SQLite;
+using Microsoft.Maui.Platform;
+using Android.Bluetooth;
+using static Android.Content.ClipData;
+using Java.Lang;
+using static Android.Util.EventLogTags;
+using Microsoft.Maui.Controls.PlatformConfiguration;
+using static SQLite.SQLite3;
+using static Microsoft.Maui.ApplicationModel.Permissions;
+using WCFServiceWebRole;
+
+namespace RalteBex;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+#region EditItem
+public partial class EditItem : ContentPage
+{
+	MainPage m;
+	Item item;
+	ObservableCollection<Item> Items;
+
+    public EditItem(MainPage mainpage)
+	{
+		m = mainpage;
+	}
+	public async void loadData(ObservableCollection<Item> items, Item i, DB db)
+	{
+		Items = items;
+		item = i;
+		// InitializeComponent runs here rather than in the constructor, so the named controls
+		// exist only after loadData is called.
+		InitializeComponent();
+        itemname.Text = item.Name.ToString();
+		List<Unit> u = await db.GetUnitAsync(item.UnitID);
+       // Takes the first unit returned; an empty result throws here.
+       itemunit.Text = u[0].Name;
+        qty.Text = item.Qty.ToString();
+		// Setting a stepper fires its ValueChanged handler, which rewrites the entry text from the
+		// stepper value; a value outside the XAML range (0–100, or 0–1000 for price) gets clamped
+		// and overwrites the shown value.
+		stepper.Value = double.Parse(qty.Text);
+		bonus.Text = item.Bonus.ToString();
+		stepper2.Value = double.Parse(bonus.Text);
+		price.Text = item.Price.ToString();
+		stepper3.Value = double.Parse(price.Text);
+		// Price entry and stepper are editable only when DB.ChangePrice is true.
+		price.IsEnabled = stepper3.IsEnabled = DB.ChangePrice;
+		notes.Text = item.Note;
+	}	
+	private async void btnSave_Clicked(object sender, EventArgs e)
+	{
+		await Navigation.PopAsync();
+		item.Qty = DB.parse(qty.Text);
+		item.Price = DB.parse(price.Text);
+        item.Bonus = DB.parse(bonus.Text);
+        item.Note = notes.Text;
+        // Every entry with the same ItemID is replaced, not only the first.
+        for (int i = 0; i < Items.Count; i++)
+        {
+            if (Items[i].ItemID == item.ItemID)
+            {
+                Items[i] = item;
+            }
+               
+        }
+        m.calcTotals();
+    }
+
+	private async void btnCancel_Clicked(object sender, EventArgs e)
+	{
+        await Navigation.PopAsync();
+    }
+
+	private async void btnDelete_Clicked(object sender, EventArgs e)
+	{
+        // The page is popped before the item is removed and totals are recalculated.
+        await Navigation.PopAsync();
+        Items.Remove(item);
+        m.calcTotals();
+    }
+
+	private void Stepper_ValueChanged(object sender, ValueChangedEventArgs e)
+	{
+		qty.Text = stepper.Value.ToString();
+	}
+
+	private void stepper2_ValueChanged(object sender, ValueChangedEventArgs e)
+	{
+        bonus.Text = stepper2.Value.ToString();
+    }
+
+	private void stepper3_ValueChanged(object sender, ValueChangedEventArgs e)
+	{
+        price.Text = stepper3.Value.ToString();
+    }
+
+
+}
+#endregion
+
+public class BluetoothDevice
+{
+    public string Name { get; set; }
+    public string Address { get; set; }
+}

@@ -1,0 +1,15 @@
+global using RalteBex.Core.Models;
+global using RalteBex.Core.Services;
+global using RalteBex.Core.Interfaces;
+global using System;
+global using System.Collections.Generic;
+global using System.ComponentModel;
+global using System.Diagnostics;
+global using System.Linq;
+global using System.Text;
+global using System.Threading;
+global using System.Threading.Tasks;
+global using System.Windows.Input;
+global using Microsoft.Maui.Controls;
+global using Microsoft.Maui.Controls.Xaml;
+global using Microsoft.Maui.Layouts;
