@@ -10,6 +10,16 @@ using Microsoft.Maui.Graphics;
 
 public partial class MainPage : ContentPage
 {
+    // The named views that InitializeComponent builds.
+    private Microsoft.Maui.Controls.Button btnNew, btnEdit, btnDelete, btnSave, btnCancel, btnPrint, btnCustomers, btnNotes, btnSearch, btnAddItem, btnAddBarcode, btnCashClose, btnRefresh, btnUpload, btnReceipt, btnMenu, btnSettings, btnLogout;
+    private Microsoft.Maui.Controls.FlexLayout pnlCategories, pnlItems;
+    private Microsoft.Maui.Controls.ScrollView scrollItems;
+    private Microsoft.Maui.Controls.VerticalStackLayout cartInvoice;
+    private Microsoft.Maui.Controls.Label InvNo, date, customer, pay, discount, disper, queno, customerid, customercat, notes, total, info, label;
+    private Microsoft.Maui.Controls.ListView cartItems;
+    private Microsoft.Maui.Controls.Entry Barcode;
+    private Microsoft.Maui.Controls.Grid grid;
+
     /// <summary>
     /// Builds the whole page in code; Categories, CatItems and Items bind to BindingContext.
     /// </summary>
@@ -155,7 +165,7 @@ public partial class MainPage : ContentPage
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlCategories)).SetValue(Microsoft.Maui.Controls.FlexLayout.DirectionProperty, Microsoft.Maui.Layouts.FlexDirection.Row);
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlCategories)).SetValue(Microsoft.Maui.Controls.FlexLayout.WrapProperty, Microsoft.Maui.Layouts.FlexWrap.Wrap);
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlCategories)).SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Microsoft.Maui.Thickness(5D));
-        dataTemplate.LoadTemplate = this.LoadCategoryTemplate;
+        dataTemplate.LoadTemplate = this.CreateCategoryTemplate().LoadTemplate;
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlCategories)).SetValue(Microsoft.Maui.Controls.BindableLayout.ItemTemplateProperty, dataTemplate);
         ((Microsoft.Maui.Controls.Layout)(stackLayout)).Children.Add(this.pnlCategories);
         ((Microsoft.Maui.Controls.View)(this.grid)).VerticalOptions = Microsoft.Maui.Controls.LayoutOptions.FillAndExpand;
@@ -178,7 +188,7 @@ public partial class MainPage : ContentPage
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlItems)).SetValue(Microsoft.Maui.Controls.FlexLayout.DirectionProperty, Microsoft.Maui.Layouts.FlexDirection.Row);
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlItems)).SetValue(Microsoft.Maui.Controls.FlexLayout.WrapProperty, Microsoft.Maui.Layouts.FlexWrap.Wrap);
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlItems)).SetValue(Microsoft.Maui.Controls.Layout.PaddingProperty, new Microsoft.Maui.Thickness(5D));
-        dataTemplate2.LoadTemplate = this.LoadItemTemplate;
+        dataTemplate2.LoadTemplate = this.CreateItemTemplate().LoadTemplate;
         ((Microsoft.Maui.Controls.BindableObject)(this.pnlItems)).SetValue(Microsoft.Maui.Controls.BindableLayout.ItemTemplateProperty, dataTemplate2);
         this.scrollItems.Content = this.pnlItems;
         ((Microsoft.Maui.Controls.Layout)(this.grid)).Children.Add(this.scrollItems);
@@ -260,7 +270,7 @@ public partial class MainPage : ContentPage
         ((Microsoft.Maui.Controls.BindableObject)(this.cartItems)).SetValue(Microsoft.Maui.Controls.Grid.ColumnProperty, 1);
         ((Microsoft.Maui.Controls.BindableObject)(this.cartItems)).SetValue(Microsoft.Maui.Controls.ListView.HasUnevenRowsProperty, true);
         this.cartItems.ItemSelected += this.cartItems_ItemSelected;
-        dataTemplate3.LoadTemplate = this.LoadCartItemTemplate;
+        dataTemplate3.LoadTemplate = CreateCartItemTemplate().LoadTemplate;
         ((Microsoft.Maui.Controls.BindableObject)(this.cartItems)).SetValue(Microsoft.Maui.Controls.ItemsView<Microsoft.Maui.Controls.Cell>.ItemTemplateProperty, dataTemplate3);
         ((Microsoft.Maui.Controls.Layout)(cartPanel)).Children.Add(this.cartItems);
         this.total.Text = "0.00";

@@ -632,7 +632,7 @@ namespace RalteBex
             // The ItemsSize preference starts at 0, so tiles are 80 units at size 0, 160 at size
             // 1, and so on.
             int size = Preferences.Get("ItemsSize", 0) + 1;
-            items = await db.GetItemsAsync(id);
+            items = await db.GetItemsAsync(id, "");
             for (var i = 0; i < items.Count; i++)
             {
                 
@@ -755,6 +755,95 @@ namespace RalteBex
         private void ContentPage_NavigatedTo(object sender, NavigatedToEventArgs e)
         {
             loadData();
+        }
+
+        private DataTemplate CreateCategoryTemplate()
+        {
+            // The factory runs once per displayed category. Each button gets its own bindings to
+            // that item's Name and ID, and its own Clicked subscription.
+            return new DataTemplate(() =>
+            {
+                Button button = new Button
+                {
+                    BorderWidth = 1,
+                    BorderColor = Colors.Black,
+                    BackgroundColor = Colors.SteelBlue
+                };
+                button.SetBinding(Button.TextProperty, "Name");
+                button.SetBinding(Button.CommandParameterProperty, "ID");
+                button.SetBinding(ToolTipProperties.TextProperty, "ID");
+                button.Clicked += btnCategory_Clicked;
+                return button;
+            });
+        }
+
+        private DataTemplate CreateItemTemplate()
+        {
+            // The factory runs once for each tile, so every item gets its own controls, and the
+            // bindings resolve against that item.
+            return new DataTemplate(() =>
+            {
+                var layout = new VerticalStackLayout
+                {
+                    BackgroundColor = Colors.AliceBlue
+                };
+
+                var imageButton = new ImageButton();
+                imageButton.SetBinding(ImageButton.SourceProperty, "Image");
+                // No Command is bound, so this only carries ItemID for L_Clicked to read from the
+                // sender.
+                imageButton.SetBinding(ImageButton.CommandParameterProperty, "ItemID");
+                imageButton.BorderWidth = 1;
+                imageButton.SetBinding(VisualElement.HeightRequestProperty, "Height");
+                imageButton.SetBinding(VisualElement.WidthRequestProperty, "Width");
+                imageButton.Clicked += L_Clicked;
+                layout.Children.Add(imageButton);
+
+                var itemButton = new Button();
+                // Sharing the bound Width keeps the name button aligned under the picture.
+                itemButton.SetBinding(VisualElement.WidthRequestProperty, "Width");
+                itemButton.BorderWidth = 1;
+                itemButton.BorderColor = Colors.SteelBlue;
+                itemButton.FontSize = 10;
+                itemButton.Padding = new Thickness(2);
+                itemButton.LineBreakMode = LineBreakMode.WordWrap;
+                itemButton.BackgroundColor = Colors.Firebrick;
+                itemButton.SetBinding(Button.TextProperty, "Name");
+                itemButton.SetBinding(Button.CommandParameterProperty, "ItemID");
+                itemButton.Clicked += btnItem_Clicked;
+                layout.Children.Add(itemButton);
+
+                return layout;
+            });
+        }
+
+        private static DataTemplate CreateCartItemTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var idLabel = new Label { IsVisible = false };
+                idLabel.SetBinding(Label.TextProperty, "ItemID");
+
+                var nameLabel = new Label();
+                nameLabel.SetBinding(Label.TextProperty, "Name");
+
+                var priceLabel = new Label();
+                priceLabel.SetBinding(Label.TextProperty, new Binding("Price", stringFormat: "السعر: {0}"));
+
+                var qtyLabel = new Label();
+                qtyLabel.SetBinding(Label.TextProperty, new Binding("Qty", stringFormat: "الكمية: {0}"));
+
+                var details = new HorizontalStackLayout { Spacing = 20 };
+                details.Children.Add(priceLabel);
+                details.Children.Add(qtyLabel);
+
+                var stack = new StackLayout();
+                stack.Children.Add(idLabel);
+                stack.Children.Add(nameLabel);
+                stack.Children.Add(details);
+
+                return new ViewCell { View = stack };
+            });
         }
     }
 }

@@ -1,7 +1,3 @@
-using RalteBex.Core.Services;
-using RalteBex.Core.Interfaces;
-using RalteBex.Services;
-
 namespace RalteBex;
 
 public static class MauiProgram

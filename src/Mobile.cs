@@ -20,7 +20,6 @@ using static Android.Util.EventLogTags;
 using Microsoft.Maui.Controls.PlatformConfiguration;
 using static SQLite.SQLite3;
 using static Microsoft.Maui.ApplicationModel.Permissions;
-using WCFServiceWebRole;
 
 namespace RalteBex;
 

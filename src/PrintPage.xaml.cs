@@ -234,6 +234,19 @@ public partial class PrintPage : ContentPage
         OpenLink(filePath);
     }
 
+    /// <summary>
+    /// Writes what the WebView shows to invoice.png in the app data folder, for OpenLink to hand
+    /// to the viewer.
+    /// </summary>
+    async Task AndroidCapture()
+    {
+        var screen = await MyWebView.CaptureAsync();
+        string filePath = Path.Combine(FileSystem.AppDataDirectory, "invoice.png");
+
+        using var outputStream = File.Create(filePath);
+        await screen.CopyToAsync(outputStream, ScreenshotFormat.Png);
+    }
+
     private async void btnCancel_Clicked(object sender, EventArgs e)
     {
         await Navigation.PopAsync(true);
@@ -261,7 +274,7 @@ public partial class PrintPage : ContentPage
         }
         else
         {
-            AndroidCapture();
+            await AndroidCapture();
             OpenLink(filePath);
         }
     }

@@ -1,6 +1,3 @@
-global using RalteBex.Core.Models;
-global using RalteBex.Core.Services;
-global using RalteBex.Core.Interfaces;
 global using System;
 global using System.Collections.Generic;
 global using System.ComponentModel;
