@@ -4,6 +4,7 @@
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO.Compression;
+using System.Reflection;
 using System.Text.Json;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Media;
@@ -111,6 +112,10 @@ class Handler : IViewHandler
             foreach (var page in request.NavigationStack.OfType<Element>())
                 Attach(page, MauiContext);
             ((IStackNavigation)VirtualView).NavigationFinished(request.NavigationStack);
+            // As on Android, a covered page's view leaves the window and comes back when uncovered.
+            foreach (var page in request.NavigationStack.OfType<VisualElement>())
+                typeof(VisualElement).GetMethod(page == request.NavigationStack[^1] ? "SendLoaded" : "SendUnloaded",
+                    BindingFlags.Instance | BindingFlags.NonPublic, new[] { typeof(bool) }).Invoke(page, new object[] { false });
         }
     }
 
@@ -239,4 +244,20 @@ class Capture : IScreenshot, IScreenshotResult
         }
         s.Write(BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(~crc)));
     }
+}
+
+/// <summary>Android's named font sizes, in sp.</summary>
+class FontSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Small => 14,
+        NamedSize.Medium => 17,
+        NamedSize.Large => 22,
+        NamedSize.Caption => 12,
+        NamedSize.Title => 24,
+        NamedSize.Header => 96,
+        _ => 14,
+    };
 }

@@ -45,6 +45,7 @@ static class Program
         SetDefault(typeof(Browser), "SetDefault", new BrowserApp());
         SetDefault(typeof(Screenshot), "SetDefault", new Capture());
         Android.Content.Context.Device = ShowIntent;
+        DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, FontSizes>();
 
         var context = new MauiContext(Services());
         Microsoft.Maui.MauiAppCompatActivity.ContextFactory = () => context;
@@ -191,7 +192,7 @@ static class Program
                 string name = Name(e, names), line = e switch
                 {
                     Button b => $"button {name}: {b.Text}{(b.IsEnabled ? "" : " (disabled)")}",
-                    ImageButton ib => $"tile {name}: {ib.Source}",
+                    ImageButton ib => $"tile {name}: {ib.Source}{(ib.IsEnabled ? "" : " (disabled)")}",
                     Label l when !string.IsNullOrEmpty(l.Text) || name != "" => $"label {name}: {l.Text}",
                     Entry en => $"entry {name}: [{en.Text}]{(string.IsNullOrEmpty(en.Placeholder) ? "" : " (" + en.Placeholder + ")")}",
                     Editor ed => $"editor {name}: [{ed.Text}]",
