@@ -34,6 +34,12 @@ public sealed class Phone : IDisposable
         return output.Result;
     }
 
+    /// <summary>Logs in with the cash-van trial button and downloads the account's data (jobs 1 and 2).</summary>
+    public static readonly string[] CashVan = { "tap تجريب كاش فان", "answer Yes", "answer موافق", "tap خروج" };
+
+    /// <summary>Commands after the cash-van start.</summary>
+    public static string[] AfterCashVan(params string[] commands) => CashVan.Concat(commands).ToArray();
+
     /// <summary>The screen printed after the last command.</summary>
     public static string Last(string output) => output[(output.LastIndexOf("\n$ ") + 1)..];
 

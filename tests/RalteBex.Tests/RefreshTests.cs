@@ -1,0 +1,29 @@
+namespace RalteBex.Tests;
+
+/// <summary>Jobs 2 and 3: refresh the data, download item images.</summary>
+public class RefreshTests
+{
+    [Fact]
+    public void RefreshFillsTheDatabaseAndTheCatalogue()
+    {
+        using var phone = new Phone();
+        var output = phone.Run(Phone.CashVan);
+        Assert.Contains("** dialog: تحديث البيانات | تم تحديث : 6 صنف | buttons: موافق", output);
+        var screen = Phone.Last(output);
+        Assert.Contains("button : مشروبات", screen);
+        Assert.Contains("button : حلويات", screen);
+        Assert.DoesNotContain("مستودع", screen);
+        Assert.Contains("button : مياه - 1 (disabled)", screen);
+        Assert.DoesNotContain("كولا", screen);
+    }
+
+    [Fact]
+    public void ImagesAreDownloadedIntoTheAppDataFolder()
+    {
+        using var phone = new Phone();
+        var output = phone.Run(Phone.AfterCashVan("tap تحديث", "answer موافق", "tap تحديث الصور", "answer ok"));
+        Assert.Contains("** dialog: ELVINIA POS | 5 images downloaded | buttons: OK", Phone.Last(output));
+        Assert.True(File.Exists(Path.Combine(phone.Data, "water.png")));
+        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(phone.Data, "chocolate.png"))[..4]);
+    }
+}
