@@ -543,7 +543,10 @@ namespace RalteBex
                         Password = users[i].Password,
                         Branch = users[i].Branch,
                         Discount = users[i].Discount,
-                        Enable = users[i].Enable
+                        Enable = users[i].Enable,
+                        Edit = users[i].canEdit,
+                        Delete = users[i].canDelete,
+                        ChangePrice = users[i].ChangePrice
                     });
                     if (userno == users[i].ID)
                     {

@@ -47,6 +47,7 @@ namespace RalteBex
                     DB.canEdit = Preferences.Get("canEdit", true);
                     DB.canDelete = Preferences.Get("canDelete", true);
                     DB.ChangePrice = Preferences.Get("ChangePrice", true);
+                    DB.userno = Preferences.Get("userno", 0);
                 }
                 catch (Exception ex)
                 {
@@ -562,7 +563,7 @@ namespace RalteBex
             label.IsVisible = info.IsVisible = Preferences.Get("ShowTitle", false);
             info.Text = DB.acc + " - " + DB.user + " - " + DB.branch;
 
-            btnAddBarcode.IsVisible = Preferences.Get("ShowBarcode", false);
+            btnAddBarcode.IsVisible = Barcode.IsVisible = Preferences.Get("ShowBarcode", false);
             cartInvoice.IsVisible = Preferences.Get("ShowMaster", true);
             if (Preferences.Get("ShowCats", true))
             {
@@ -744,6 +745,7 @@ namespace RalteBex
 
         private void btnAddBarcode_Clicked(object sender, EventArgs e)
         {
+            Barcode.Focus();
         }
 
         private void btnMenu_Clicked(object sender, EventArgs e)

@@ -250,11 +250,11 @@ static class Program
                 else Console.WriteLine(">> nothing to tap: " + caption);
                 return;
             case "type":
-                if (view is InputView input) input.Text = rest;
+                if (view is InputView input && input.IsEnabled) input.Text = rest;
                 else Console.WriteLine(">> no entry " + target);
                 return;
             case "enter":
-                if (view is Entry entry) entry.SendCompleted();
+                if (view is Entry entry && entry.IsEnabled) entry.SendCompleted();
                 else Console.WriteLine(">> no entry " + target);
                 return;
             case "toggle":
