@@ -49,10 +49,11 @@ public partial class CategoriesPage : ContentPage
 
     private async void CategoryListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
     {
-        // Reloads the items page filtered by the chosen category ID, with an empty second
-        // argument, then closes this page. db is whatever the last loadData call supplied.
+        // Reloads the items page, when one opened this page, filtered by the chosen category ID,
+        // with an empty second argument, then closes this page. db is whatever the last loadData
+        // call supplied.
         var category =(Category) e.SelectedItem;
-        m.loadData(db, category.ID, "");
+        m?.loadData(db, category.ID, "");
         await Navigation.PopAsync();
     }
 }

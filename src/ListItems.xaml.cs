@@ -62,6 +62,7 @@ public partial class ListItems : ContentPage
     async void btnCategory_Clicked(object sender, EventArgs e)
     {
         CategoriesPage cp = new CategoriesPage(null);
+        cp.FindByName<ListView>("CategoryListView").ItemSelected += CategoryListView_ItemSelected;
         cp.loadData(db);
         await Navigation.PushAsync(cp);
     }

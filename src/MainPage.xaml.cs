@@ -250,6 +250,7 @@ namespace RalteBex
             btnUpload.IsVisible = !Preferences.Get("AutoUpload", true) && !en;
             btnPrint.IsVisible = Preferences.Get("btnPrint", true) && !en;
             btnCashClose.IsVisible = Preferences.Get("btnCashClose", true) && !en;
+            btnMenu.IsVisible = Preferences.Get("btnMenu", false) && !en;
             btnReceipt.IsVisible = btnSettings.IsVisible = btnNew.IsVisible;
             btnAddItem.IsVisible = cartItems.IsEnabled = btnNotes.IsVisible = en;
             btnAddBarcode.IsEnabled = Barcode.IsEnabled = en;

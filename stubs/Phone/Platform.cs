@@ -110,7 +110,8 @@ class Handler : IViewHandler
         if (command == "RequestNavigation" && args is NavigationRequest request)
         {
             foreach (var page in request.NavigationStack.OfType<Element>())
-                Attach(page, MauiContext);
+                foreach (var view in page.GetVisualTreeDescendants().OfType<Element>())
+                    Attach(view, MauiContext);
             ((IStackNavigation)VirtualView).NavigationFinished(request.NavigationStack);
             // As on Android, a covered page's view leaves the window and comes back when uncovered.
             foreach (var page in request.NavigationStack.OfType<VisualElement>())

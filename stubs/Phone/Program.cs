@@ -198,7 +198,7 @@ static class Program
                     Editor ed => $"editor {name}: [{ed.Text}]",
                     Switch s => $"switch {name}: {(s.IsToggled ? "on" : "off")}",
                     Stepper st => $"stepper {name}: {st.Value}",
-                    Picker p => $"picker {name}: {p.SelectedItem?.ToString() ?? "-"} of {{{string.Join(" / ", p.Items)}}}",
+                    Picker p => $"picker {name}: {(p.SelectedIndex >= 0 ? p.Items[p.SelectedIndex] : "-")} of {{{string.Join(" / ", p.Items)}}}",
                     WebView w => $"webview {name}: " + (w.Source is HtmlWebViewSource h ? Regex.Replace(h.Html ?? "", @"\s+", " ") : (w.Source as UrlWebViewSource)?.Url),
                     ListView lv => $"list {name}:" + string.Concat(Rows(lv).Select((c, i) => $"\n  [{i}] {RowText(c)}")),
                     _ => null,
