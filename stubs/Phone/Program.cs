@@ -270,8 +270,7 @@ static class Program
 
     static void Pick(Element view, string target, string choice)
     {
-        int.TryParse(choice, out int index);
-        bool byIndex = int.TryParse(choice, out _);
+        bool byIndex = int.TryParse(choice, out int index);
         switch (view)
         {
             case Picker p:

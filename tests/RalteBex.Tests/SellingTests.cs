@@ -173,7 +173,6 @@ public class SellingTests
         phone.Run(Phone.CashVan);
         var note = "restart-" + Guid.NewGuid();
         phone.Run("tap اعدادات", "back", "tap جديد", "tap مياه - 1", "tap btnNotes", "type notes " + note, "tap btnSave", "tap btnSave", "answer OK", "tap ترحيل");
-        var line = File.ReadAllLines(Environment.GetEnvironmentVariable("UPLOADS_FILE")).Single(l => l.Contains(note));
-        Assert.Contains("\"userid\":1,", line);
+        Assert.Contains("\"userid\":1,", UploadTests.Uploaded(note));
     }
 }

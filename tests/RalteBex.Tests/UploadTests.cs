@@ -8,7 +8,7 @@ public class UploadTests
         "tap جديد", "tap مياه - 1", "tap btnNotes", "type notes " + note, "tap btnSave", "tap btnSave", "answer OK",
     };
 
-    static string Uploaded(string note) =>
+    internal static string Uploaded(string note) =>
         File.ReadAllLines(Environment.GetEnvironmentVariable("UPLOADS_FILE")).SingleOrDefault(l => l.Contains(note));
 
     [Fact]
