@@ -154,7 +154,8 @@ namespace RalteBex
 
         public async void DeleteAllSalesDetailAsync(DB db)
         {
-            List<SalesDetail> item = await db.GetSalesDetailAsync(0);
+            await Init();
+            List<SalesDetail> item = await Database.Table<SalesDetail>().ToListAsync();
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteSalesDetailAsync(item[i]);
         }
@@ -163,6 +164,12 @@ namespace RalteBex
         {
             await Init();
             return await Database.DeleteAsync(item);
+        }
+
+        public async Task<int> DeleteAllItemPricesAsync()
+        {
+            await Init();
+            return await Database.DeleteAllAsync<ItemPrices>();
         }
 
         public async Task<int> DeleteItemAsync(Item item)
@@ -497,6 +504,7 @@ namespace RalteBex
                 DeleteAlCustomersAsync(db);
                 DeleteAlLookupsAsync(db);
                 DeleteAllParametersAsync(db);
+                await DeleteAllItemPricesAsync();
                 ServiceReference1.Item[] items = await client.getItemsAsync(acc, user, pass);
                 for (int i = 0; i < items.Length; i++)
                     await db.AddItemAsync(new Item

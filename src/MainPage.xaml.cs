@@ -87,6 +87,8 @@ namespace RalteBex
 
         public void addItem(Item item)
         {
+            // Each cart row gets its own Item, so editing one row leaves the other rows alone.
+            item = new Item() { Name = item.Name, ItemID = item.ItemID, UnitID = item.UnitID, Price = item.Price, Qty = item.Qty, Bonus = item.Bonus, Note = item.Note };
             if (Preferences.Get("SumSameItems", false))
             {
                 // Merging matches on ItemID only, so the same item in a different unit still joins
@@ -100,7 +102,7 @@ namespace RalteBex
                     // A new Item is built rather than bumping Qty in place, so the replaced slot
                     // raises a collection change and the cart row refreshes; Bonus and Note from
                     // the earlier row are not carried over.
-                    Items[z] = new Item() { Name = Items[z].Name, ItemID = Items[z].ItemID, UnitID = Items[z].UnitID, Price = Items[z].Price, Qty = Items[z].Qty + 1 };
+                    Items[z] = new Item() { Name = Items[z].Name, ItemID = Items[z].ItemID, UnitID = Items[z].UnitID, Price = Items[z].Price, Qty = Items[z].Qty + item.Qty };
                 }
 
             }
@@ -120,14 +122,13 @@ namespace RalteBex
             }
             // The percentage comes off before the fixed amount. Example: lines summing 200 with
             // disper 10 and discount 5 give 200 - 20 - 5 = 175.
-            t -= t * parse(disper.Text) / 100;
-            t -= parse(discount.Text);
+            t -= t * DB.parse(disper.Text) / 100;
+            t -= DB.parse(discount.Text);
             total.Text = t.ToString("N2");
         }
 
         /// <summary>
-        /// Non-numeric, empty or null text yields 0 because TryParse leaves the out value at zero,
-        /// so a blank discount field means no discount.
+        /// Non-numeric, empty or null text yields 0 because TryParse leaves the out value at zero.
         /// </summary>
         private int parse(string s)
         {
@@ -182,7 +183,7 @@ namespace RalteBex
             int invno = parse(InvNo.Text);
             // The existing invoice with this number is removed first so that saving an edited
             // invoice replaces its master and detail rows instead of adding a second copy.
-            deleteRecord();
+            await deleteRecord();
             await db.SaveSalesMasterAsync(new SalesMaster()
             {
                 InvNo = invno,
@@ -194,8 +195,8 @@ namespace RalteBex
                 customercat = DB.parseInt(customercat.Text),
                 pay = parse(pay.Text),
                 notes = notes.Text,
-                discount = parse(discount.Text),
-                disper = parse(disper.Text),
+                discount = DB.parse(discount.Text),
+                disper = DB.parse(disper.Text),
                 userid = DB.userno,
                 branch = DB.branch,
                 closed = false
@@ -273,6 +274,7 @@ namespace RalteBex
             newInv();
             customer.Text = c.customer;
             customerid.Text = c.customerid;
+            customercat.Text = c.custcat.ToString();
         }
 
         private async void OnAddItemClicked(object sender, EventArgs e)
@@ -358,6 +360,7 @@ namespace RalteBex
             Items.Clear();
             total.Text = sm.total.ToString("N2");
             InvNo.Text = sm.InvNo.ToString();
+            queno.Text = sm.QueNo.ToString();
             customer.Text = sm.customer;
             customerid.Text = sm.customerid;
             customercat.Text = sm.customercat.ToString();
@@ -392,11 +395,11 @@ namespace RalteBex
             if (!await DisplayAlert("ELVINIA POS", "هل انت متاكد", "Yes", "No"))
                 return;
 
-            deleteRecord();
+            await deleteRecord();
             await DisplayAlert("ELVINIA POS", "تم الحذف", "OK");
             clear();
         }
-        private async void deleteRecord()
+        private async Task deleteRecord()
         {
             // The number is read from the screen when this runs, so callers must not change
             // InvNo.Text before it reads it.
@@ -504,7 +507,8 @@ namespace RalteBex
             {
                 InvNo = parse(InvNo.Text),
                 notes = notes.Text,
-                discount = parse(discount.Text),
+                discount = DB.parse(discount.Text),
+                disper = DB.parse(disper.Text),
                 pay = parse(pay.Text),
                 customer = customer.Text,
                 customerid = customerid.Text,
@@ -613,6 +617,7 @@ namespace RalteBex
                 if (items[i].ItemID == parse(button.CommandParameter.ToString()))
                 {
                     items[i].Qty = 1;
+                    items[i].Price = getCustPrice(items[i].ItemID, items[i].Price);
                     addItem(items[i]);
                 }
             }

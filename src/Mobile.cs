@@ -66,10 +66,10 @@ public partial class EditItem : ContentPage
 		item.Price = DB.parse(price.Text);
         item.Bonus = DB.parse(bonus.Text);
         item.Note = notes.Text;
-        // Every entry with the same ItemID is replaced, not only the first.
+        // Only the edited row is replaced; the other rows of the same item stay as they are.
         for (int i = 0; i < Items.Count; i++)
         {
-            if (Items[i].ItemID == item.ItemID)
+            if (Items[i] == item)
             {
                 Items[i] = item;
             }

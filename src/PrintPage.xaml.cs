@@ -144,7 +144,7 @@ public partial class PrintPage : ContentPage
             queno = "";
         }
 
-        List<Customer> customerlist = await db.GetCustomersAsync(sm[0].customerid, 0);
+        List<Customer> customerlist = (await db.GetCustomersAsync(sm[0].customerid, 0)).FindAll(c => c.customerid == sm[0].customerid);
         customer = customer.Replace("@customer", sm[0].customer.ToString());   
         // An empty customer name removes the whole customer line, not just the value.
         if (sm[0].customer.Equals(""))

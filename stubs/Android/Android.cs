@@ -3,13 +3,6 @@
 // StartActivity goes on to whatever plays the device (stubs/Phone).
 using System;
 
-namespace Android
-{
-    public class Manifest
-    {
-    }
-}
-
 namespace Android.App
 {
     [AttributeUsage(AttributeTargets.Class)]
@@ -104,10 +97,7 @@ namespace Android.Content.PM
 {
     public enum LaunchMode
     {
-        Multiple = 0,
         SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3,
     }
 
     [Flags]
@@ -153,7 +143,6 @@ namespace Android.Runtime
     public enum JniHandleOwnership
     {
         DoNotTransfer = 0,
-        TransferLocalRef = 1,
     }
 }
 

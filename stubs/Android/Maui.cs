@@ -48,7 +48,7 @@ namespace Microsoft.Maui
         /// <summary>Asks the running application for its window, as MAUI's activity does.</summary>
         public virtual void OnCreate(Bundle? savedInstanceState)
         {
-            IMauiContext context = ContextFactory?.Invoke() ?? new MauiContext(MauiApplication.Current.Services);
+            IMauiContext context = ContextFactory!.Invoke();
             Window = MauiApplication.Current.Application.CreateWindow(new ActivationState(context));
         }
     }

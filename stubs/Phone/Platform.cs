@@ -1,9 +1,8 @@
 // Stand-in for the tablet and MAUI's Android backend (see Program.cs): the UI loop with its
 // dispatcher and timers, the handlers that complete navigation, and the Essentials that Android
-// supplies (Preferences, files folder, network state, browser, screenshots).
+// supplies (Preferences, files folder, network state, browser), and the view capture.
 using System.Collections.Concurrent;
 using System.Globalization;
-using System.IO.Compression;
 using System.Reflection;
 using System.Text.Json;
 using Microsoft.Maui.ApplicationModel;
@@ -107,6 +106,9 @@ class Handler : IViewHandler
 
     public void Invoke(string command, object args = null)
     {
+        // As a platform does, a focus request is answered: the view takes the focus.
+        if (args is FocusRequest focus)
+            focus.TrySetResult(true);
         if (command == "RequestNavigation" && args is NavigationRequest request)
         {
             foreach (var page in request.NavigationStack.OfType<Element>())
@@ -182,69 +184,20 @@ class BrowserApp : IBrowser
     }
 }
 
-/// <summary>The renderer stand-in: a capture is a blank white PNG of the view's size.</summary>
-class Capture : IScreenshot, IScreenshotResult
+/// <summary>The renderer stand-in: a capture is a fixed blank PNG.</summary>
+class Capture : IScreenshotResult
 {
-    public Capture(int width = 384, int height = 640) { Width = width; Height = height; }
-    public int Width { get; }
-    public int Height { get; }
-    public bool IsCaptureSupported => true;
-    public Task<IScreenshotResult> CaptureAsync() => Task.FromResult<IScreenshotResult>(new Capture());
+    static readonly byte[] Blank = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
+    public int Width => 1;
+    public int Height => 1;
 
-    public static Task<IScreenshotResult> Of(object platformView)
-    {
-        var view = (platformView as Handler)?.VirtualView as VisualElement;
-        int w = view?.Width > 0 ? (int)view.Width : 384, h = view?.Height > 0 ? (int)view.Height : 640;
-        return Task.FromResult<IScreenshotResult>(new Capture(w, h));
-    }
+    public static Task<IScreenshotResult> Of(object platformView) => Task.FromResult<IScreenshotResult>(new Capture());
 
-    public Task<Stream> OpenReadAsync(ScreenshotFormat format = ScreenshotFormat.Png, int quality = 100)
-    {
-        var stream = new MemoryStream();
-        Write(stream);
-        stream.Position = 0;
-        return Task.FromResult<Stream>(stream);
-    }
+    public Task<Stream> OpenReadAsync(ScreenshotFormat format = ScreenshotFormat.Png, int quality = 100) =>
+        Task.FromResult<Stream>(new MemoryStream(Blank));
 
-    public Task CopyToAsync(Stream destination, ScreenshotFormat format = ScreenshotFormat.Png, int quality = 100)
-    {
-        Write(destination);
-        return Task.CompletedTask;
-    }
-
-    void Write(Stream s)
-    {
-        s.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-        var header = new byte[13];
-        BitConverter.TryWriteBytes(header.AsSpan(0, 4), System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(Width));
-        BitConverter.TryWriteBytes(header.AsSpan(4, 4), System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(Height));
-        header[8] = 8; header[9] = 2;
-        Chunk(s, "IHDR", header);
-        var pixels = new MemoryStream();
-        using (var z = new ZLibStream(pixels, CompressionLevel.Optimal, true))
-        {
-            var row = new byte[1 + Width * 3];
-            Array.Fill(row, (byte)255);
-            row[0] = 0;
-            for (int y = 0; y < Height; y++) z.Write(row);
-        }
-        Chunk(s, "IDAT", pixels.ToArray());
-        Chunk(s, "IEND", Array.Empty<byte>());
-    }
-
-    static void Chunk(Stream s, string type, byte[] data)
-    {
-        var body = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-        s.Write(BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(data.Length)));
-        s.Write(body);
-        uint crc = 0xFFFFFFFF;
-        foreach (byte b in body)
-        {
-            crc ^= b;
-            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-        }
-        s.Write(BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(~crc)));
-    }
+    public Task CopyToAsync(Stream destination, ScreenshotFormat format = ScreenshotFormat.Png, int quality = 100) =>
+        destination.WriteAsync(Blank).AsTask();
 }
 
 /// <summary>Android's named font sizes, in sp.</summary>

@@ -43,7 +43,6 @@ static class Program
         SetDefault(typeof(FileSystem), "SetCurrent", new Files(data));
         SetDefault(typeof(Connectivity), "SetCurrent", network);
         SetDefault(typeof(Browser), "SetDefault", new BrowserApp());
-        SetDefault(typeof(Screenshot), "SetDefault", new Capture());
         Android.Content.Context.Device = ShowIntent;
         DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, FontSizes>();
 

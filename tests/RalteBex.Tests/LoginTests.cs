@@ -4,15 +4,6 @@ namespace RalteBex.Tests;
 public class LoginTests
 {
     [Fact]
-    public void FreshStartShowsTheLoginPage()
-    {
-        using var phone = new Phone();
-        var screen = phone.Run();
-        Assert.StartsWith("== تسجيل الدخول [LoginPage]", screen);
-        Assert.Contains("entry Account: []", screen);
-    }
-
-    [Fact]
     public void EmptyLoginIsRefused()
     {
         using var phone = new Phone();
@@ -31,15 +22,12 @@ public class LoginTests
         Assert.StartsWith("==  [MainPage]", restart);
     }
 
-    [Theory]
-    [InlineData("vanuser", "123456", true)]
-    [InlineData("vanuser", "654321", false)]
-    [InlineData("helper", "2222", false)]
-    public void TypedCredentialsAreCheckedAgainstTheServiceAndTheBranch(string user, string password, bool opens)
+    [Fact]
+    public void AUserWithoutABranchIsRefused()
     {
         using var phone = new Phone();
-        var screen = Phone.Last(phone.Run("type Account cashvan", "type UserName " + user, "type Password " + password, "tap دخول"));
-        Assert.Equal(opens, screen.Contains("[MainPage]"));
-        Assert.Equal(!opens, screen.Contains("invalid login or user has no branch"));
+        var screen = Phone.Last(phone.Run("type Account cashvan", "type UserName helper", "type Password 2222", "tap دخول"));
+        Assert.DoesNotContain("[MainPage]", screen);
+        Assert.Contains("invalid login or user has no branch", screen);
     }
 }

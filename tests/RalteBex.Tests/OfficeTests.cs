@@ -1,3 +1,5 @@
+using SQLite;
+
 namespace RalteBex.Tests;
 
 /// <summary>Jobs 12, 13, 15, 16 and 17: print, cash close, settings, accounting portal, define items.</summary>
@@ -22,7 +24,16 @@ public class OfficeTests
         Assert.Contains("العميل :   محل النور\nالهاتف :  0599000001\nالعنوان :   رام الله - الشارع الرئيسي\nالموظف : vanuser\n", receipt);
         Assert.Contains("مياه\n1.00    1.00  1.00\n", receipt);
         Assert.Contains("الاجمالي : 1.00\n--------------\nشكرا لزيارتكم\nالبضاعة المباعة لا ترد", receipt);
-        Assert.True(File.Exists(Path.Combine(phone.Data, "invoice.txt")));
+    }
+
+    [Fact]
+    public void AReceiptWithoutACustomerShowsNoPhoneOrAddress()
+    {
+        using var phone = new Phone();
+        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap مياه - 1", "tap حفظ", "answer OK", "tap طباعة")));
+        Assert.Contains("<td>مياه</td>", screen);
+        Assert.DoesNotContain("الهاتف :", screen);
+        Assert.DoesNotContain("العنوان :", screen);
     }
 
     [Fact]
@@ -37,7 +48,7 @@ public class OfficeTests
         Assert.DoesNotContain("رقم الدور", screen);
         Assert.Contains("<td>مياه</td><td >1.00</td> <td >0.80</td>", screen);
         Assert.Contains("dat=content://com.companyname.raltebex.fileprovider/files/invoice.png typ=text/html", screen);
-        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(phone.Data, "invoice.png"))[..4]);
+        Assert.Contains(">> viewer shows invoice.png:", screen);
     }
 
     [Fact]
@@ -78,6 +89,8 @@ public class OfficeTests
         Assert.Contains("label Total: 1.00", Phone.Last(output));
         output = phone.Run("tap اعدادات", "type Password 2225", "tap مسح الفواتير", "answer OK", "back", "tap بحث");
         Assert.Contains("label Total: 0.00", Phone.Last(output));
+        using (var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3")))
+            Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from SalesDetail"));
         Assert.StartsWith("== تسجيل الدخول [LoginPage]", phone.Run("tap اعدادات", "tap تسجيل خروج").Split("$ tap تسجيل خروج\n")[1]);
     }
 

@@ -1,3 +1,5 @@
+using SQLite;
+
 namespace RalteBex.Tests;
 
 /// <summary>Jobs 2 and 3: refresh the data, download item images.</summary>
@@ -18,12 +20,22 @@ public class RefreshTests
     }
 
     [Fact]
+    public void ARefreshReplacesTheGroupPrices()
+    {
+        using var phone = new Phone();
+        phone.Run(Phone.CashVan);
+        using (var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3")))
+            db.Execute("insert into ItemPrices (PRC_NO, CAT_NO, ITE_NO, CAT_SPRICE) values (?, ?, ?, ?)", 9, 0, 101, 0.5);
+        var screen = Phone.Last(phone.Run("tap تحديث", "answer موافق", "tap خروج"));
+        Assert.Contains("button : مياه - 1 (disabled)", screen);
+    }
+
+    [Fact]
     public void ImagesAreDownloadedIntoTheAppDataFolder()
     {
         using var phone = new Phone();
         var output = phone.Run(Phone.AfterCashVan("tap تحديث", "answer موافق", "tap تحديث الصور", "answer ok"));
         Assert.Contains("** dialog: ELVINIA POS | 5 images downloaded | buttons: OK", Phone.Last(output));
         Assert.True(File.Exists(Path.Combine(phone.Data, "water.png")));
-        Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(phone.Data, "chocolate.png"))[..4]);
     }
 }

@@ -20,6 +20,26 @@ public class SellingTests
     }
 
     [Fact]
+    public void TheTileNameButtonChargesTheGroupPrice()
+    {
+        using var phone = new Phone();
+        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap الفاتورة", "tap btnCustomers", "type txt الامل", "tap بحث",
+            "pick ItemsListView 0", "tap btnSave", "tap حلويات", "tap شوكولاتة - 1.75")));
+        Assert.Contains("  [0] شوكولاتة | السعر: 1.75 | الكمية: 1", Cart(screen));
+    }
+
+    [Fact]
+    public void ACustomerPickedAtNewGetsTheGroupPrice()
+    {
+        using var phone = new Phone();
+        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap اعدادات", "toggle SelectCust", "back", "tap جديد",
+            "pick CityListView نابلس", "pick ItemsListView الامل", "pick pnlItems 0")));
+        Assert.Contains("label customer: سوبرماركت الامل", screen);
+        Assert.Contains("button : مياه - 0.8", screen);
+        Assert.Contains("  [0] مياه | السعر: 0.8 | الكمية: 1", Cart(screen));
+    }
+
+    [Fact]
     public void NewInvoiceNumbersStartAtTheSettingThenFollowTheLast()
     {
         using var phone = new Phone();
@@ -46,8 +66,21 @@ public class SellingTests
         [PrimaryKey] public int InvNo { get; set; }
         public int QueNo { get; set; }
         public DateTime date { get; set; }
+        public string customerid { get; set; }
+        public double total { get; set; }
+        public double discount { get; set; }
+        public double disper { get; set; }
         public bool closed { get; set; }
         public bool audit { get; set; }
+    }
+
+    [Table("SalesDetail")]
+    class SalesDetail
+    {
+        public int InvNo { get; set; }
+        public int ItemID { get; set; }
+        public double Qty { get; set; }
+        public double Price { get; set; }
     }
 
     [Fact]
@@ -75,8 +108,10 @@ public class SellingTests
     public void BarcodeAddsAKnownItemAndReportsAnUnknownOne()
     {
         using var phone = new Phone();
-        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap اعدادات", "toggle ShowBarcode", "toggle ShowTitle", "back", "tap جديد",
-            "tap باركود", "type Barcode 6252002", "enter Barcode", "type Barcode 123", "enter Barcode")));
+        var output = phone.Run(Phone.AfterCashVan("tap اعدادات", "toggle ShowBarcode", "toggle ShowTitle", "back", "tap جديد",
+            "tap باركود", "type Barcode 6252002", "enter Barcode", "type Barcode 123", "enter Barcode"));
+        Assert.DoesNotContain(">> app error", output);
+        var screen = Phone.Last(output);
         Assert.Contains("  [0] بسكويت | السعر: 1.5 | الكمية: 1", Cart(screen));
         Assert.Contains("label label: Barcode not found 123", screen);
     }
@@ -85,10 +120,10 @@ public class SellingTests
     public void EditingACartLineChangesItAndTheTotal()
     {
         using var phone = new Phone();
-        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap مياه - 1", "tap عصير برتقال - 3.5", "pick cartItems 0",
-            "type qty 3", "type notes بارد", "tap btnSave", "pick cartItems 1", "tap btnDelete")));
-        Assert.Equal("\n  [0] مياه | السعر: 1 | الكمية: 3\n", Cart(screen)["list cartItems:".Length..]);
-        Assert.Equal("3.00", Total(screen));
+        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap مياه - 1", "tap مياه - 1", "tap عصير برتقال - 3.5", "pick cartItems 0",
+            "type qty 3", "type notes بارد", "tap btnSave", "pick cartItems 2", "tap btnDelete")));
+        Assert.Equal("\n  [0] مياه | السعر: 1 | الكمية: 3\n  [1] مياه | السعر: 1 | الكمية: 1\n", Cart(screen)["list cartItems:".Length..]);
+        Assert.Equal("4.00", Total(screen));
     }
 
     [Theory]
@@ -120,19 +155,20 @@ public class SellingTests
         Assert.Contains("** dialog: ELVINIA POS | يجب احتيار العميل | buttons: موافق", Phone.Last(output));
         var screen = Phone.Last(phone.Run("tap جديد", "tap مياه - 1", "pick cartItems 0", "type qty 3", "tap btnSave",
             "tap الفاتورة", "pick pay ذمم", "tap btnCustomers", "type txt الامل", "tap بحث", "pick ItemsListView 0",
-            "type discount 2", "type disper 10", "tap btnSave", "pick pnlItems 0"));
+            "type discount 2.5", "type disper 10", "tap btnSave", "pick pnlItems 0", "tap الفاتورة", "tap btnSave"));
         Assert.Contains("label customer: سوبرماركت الامل", screen);
         Assert.Contains("button : مياه - 0.8", screen);
         Assert.Contains("  [1] مياه | السعر: 0.8 | الكمية: 1", Cart(screen));
-        Assert.Equal("1.42", Total(screen));
+        Assert.Equal("0.92", Total(screen));
     }
 
     [Fact]
     public void SumSameItemsMergesTheSameItem()
     {
         using var phone = new Phone();
-        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap اعدادات", "toggle SumSameItems", "back", "tap جديد", "tap مياه - 1", "tap مياه - 1")));
-        Assert.Equal("\n  [0] مياه | السعر: 1 | الكمية: 2\n", Cart(screen)["list cartItems:".Length..]);
+        var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap اعدادات", "toggle SumSameItems", "toggle ItemsCatalog", "back", "tap جديد",
+            "tap مياه - 1", "tap مياه - 1", "tap اضف صنف", "type qty 3", "pick pnlItems 0")));
+        Assert.Equal("\n  [0] مياه | السعر: 1 | الكمية: 5\n", Cart(screen)["list cartItems:".Length..]);
     }
 
     [Fact]
@@ -141,6 +177,34 @@ public class SellingTests
         using var phone = new Phone();
         var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap حفظ")));
         Assert.Contains("** dialog: ELVINIA POS | You must add Items | buttons: OK", screen);
+    }
+
+    [Fact]
+    public void SavingStoresTheInvoiceThenPrintsItAndStartsTheNext()
+    {
+        using var phone = new Phone();
+        var output = phone.Run(Phone.AfterCashVan("tap اعدادات", "toggle AutoPrint", "toggle AutoNew", "back", "tap جديد",
+            "tap الفاتورة", "tap btnCustomers", "pick ItemsListView 0", "type discount 2.5", "type disper 10", "tap btnSave",
+            "tap مياه - 1", "tap عصير برتقال - 3.5", "pick cartItems 1", "type qty 5", "tap btnSave", "tap حفظ", "answer OK", "back"));
+        Assert.Contains("dat=content://com.companyname.raltebex.fileprovider/files/invoice.png", output);
+        Assert.Contains("label InvNo: 2", Phone.Last(output));
+        using var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3"));
+        var master = db.Table<SalesMaster>().Single();
+        Assert.Equal((1, "C1", 2.5, 10.0, 14.15), (master.InvNo, master.customerid, master.discount, master.disper, master.total));
+        Assert.Equal(new[] { (1, 101, 1.0, 1.0), (1, 102, 5.0, 3.5) }, db.Table<SalesDetail>().ToList().Select(d => (d.InvNo, d.ItemID, d.Qty, d.Price)));
+    }
+
+    [Fact]
+    public void InvoicesSavedAndEditedInARowAreAllKept()
+    {
+        using var phone = new Phone();
+        var save = new[] { "tap جديد", "tap مياه - 1", "tap عصير برتقال - 3.5", "tap حفظ", "answer OK" };
+        var edit = new[] { "tap بحث", "type txt 2", "tap بحث", "pick ItemsListView 0", "tap تعديل", "tap حفظ", "answer OK" };
+        phone.Run(Phone.AfterCashVan(Enumerable.Repeat(save, 25).Concat(Enumerable.Repeat(edit, 3)).SelectMany(c => c).ToArray()));
+        using var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3"));
+        var numbers = Enumerable.Range(1, 25);
+        Assert.Equal(numbers, db.Table<SalesMaster>().ToList().Select(m => m.InvNo).Order());
+        Assert.Equal(numbers.SelectMany(n => new[] { n, n }), db.Table<SalesDetail>().ToList().Select(d => d.InvNo).Order());
     }
 
     [Fact]
@@ -164,6 +228,16 @@ public class SellingTests
         screen = Phone.Last(phone.Run("tap بحث", "pick ItemsListView 0", "tap حذف", "answer Yes", "answer OK", "tap بحث"));
         Assert.Contains("label Total: 3.50", screen);
         Assert.DoesNotContain("الرقم.: 1 | ", screen);
+    }
+
+    [Fact]
+    public void AnEditedInvoiceKeepsItsQueueNumber()
+    {
+        using var phone = new Phone();
+        phone.Run(Phone.AfterCashVan("tap جديد", "tap مياه - 1", "tap حفظ", "answer OK", "tap جديد", "tap مياه - 1", "tap حفظ", "answer OK",
+            "tap بحث", "type txt 1", "tap بحث", "pick ItemsListView 0", "tap تعديل", "tap حفظ", "answer OK"));
+        using var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3"));
+        Assert.Equal(1, db.Find<SalesMaster>(1).QueNo);
     }
 
     [Fact]
