@@ -1,5 +1,3 @@
-using SQLite;
-
 namespace RalteBex.Tests;
 
 /// <summary>Jobs 12, 13, 15, 16 and 17: print, cash close, settings, accounting portal, define items.</summary>
@@ -89,7 +87,7 @@ public class OfficeTests
         Assert.Contains("label Total: 1.00", Phone.Last(output));
         output = phone.Run("tap اعدادات", "type Password 2225", "tap مسح الفواتير", "answer OK", "back", "tap بحث");
         Assert.Contains("label Total: 0.00", Phone.Last(output));
-        using (var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3")))
+        using (var db = phone.Database())
             Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from SalesDetail"));
         Assert.StartsWith("== تسجيل الدخول [LoginPage]", phone.Run("tap اعدادات", "tap تسجيل خروج").Split("$ tap تسجيل خروج\n")[1]);
     }

@@ -43,5 +43,8 @@ public sealed class Phone : IDisposable
     /// <summary>The screen printed after the last command.</summary>
     public static string Last(string output) => output[(output.LastIndexOf("\n$ ") + 1)..];
 
+    /// <summary>The app's SQLite database in this data folder.</summary>
+    public SQLite.SQLiteConnection Database() => new(Path.Combine(Data, "elvinia.db3"));
+
     public void Dispose() => Directory.Delete(Data, true);
 }

@@ -1,5 +1,3 @@
-using SQLite;
-
 namespace RalteBex.Tests;
 
 /// <summary>Jobs 2 and 3: refresh the data, download item images.</summary>
@@ -24,7 +22,7 @@ public class RefreshTests
     {
         using var phone = new Phone();
         phone.Run(Phone.CashVan);
-        using (var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3")))
+        using (var db = phone.Database())
             db.Execute("insert into ItemPrices (PRC_NO, CAT_NO, ITE_NO, CAT_SPRICE) values (?, ?, ?, ?)", 9, 0, 101, 0.5);
         var screen = Phone.Last(phone.Run("tap تحديث", "answer موافق", "tap خروج"));
         Assert.Contains("button : مياه - 1 (disabled)", screen);

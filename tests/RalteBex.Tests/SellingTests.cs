@@ -54,7 +54,7 @@ public class SellingTests
     {
         using var phone = new Phone();
         phone.Run(Phone.CashVan);
-        using (var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3")))
+        using (var db = phone.Database())
             db.Insert(new SalesMaster { InvNo = 7, QueNo = 100, date = DateTime.Now, closed = true, audit = true });
         var output = phone.Run("tap اعدادات", "toggle ShowQueNo", "toggle PrintText", "back", "tap جديد", "tap مياه - 1", "tap حفظ", "answer OK", "tap طباعة");
         Assert.Contains("رقم الدور: 1\nالرقم : 8\n", Phone.Last(output).Replace("\r", ""));
@@ -188,7 +188,7 @@ public class SellingTests
             "tap مياه - 1", "tap عصير برتقال - 3.5", "pick cartItems 1", "type qty 5", "tap btnSave", "tap حفظ", "answer OK", "back"));
         Assert.Contains("dat=content://com.companyname.raltebex.fileprovider/files/invoice.png", output);
         Assert.Contains("label InvNo: 2", Phone.Last(output));
-        using var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3"));
+        using var db = phone.Database();
         var master = db.Table<SalesMaster>().Single();
         Assert.Equal((1, "C1", 2.5, 10.0, 14.15), (master.InvNo, master.customerid, master.discount, master.disper, master.total));
         Assert.Equal(new[] { (1, 101, 1.0, 1.0), (1, 102, 5.0, 3.5) }, db.Table<SalesDetail>().ToList().Select(d => (d.InvNo, d.ItemID, d.Qty, d.Price)));
@@ -201,7 +201,7 @@ public class SellingTests
         var save = new[] { "tap جديد", "tap مياه - 1", "tap عصير برتقال - 3.5", "tap حفظ", "answer OK" };
         var edit = new[] { "tap بحث", "type txt 2", "tap بحث", "pick ItemsListView 0", "tap تعديل", "tap حفظ", "answer OK" };
         phone.Run(Phone.AfterCashVan(Enumerable.Repeat(save, 25).Concat(Enumerable.Repeat(edit, 3)).SelectMany(c => c).ToArray()));
-        using var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3"));
+        using var db = phone.Database();
         var numbers = Enumerable.Range(1, 25);
         Assert.Equal(numbers, db.Table<SalesMaster>().ToList().Select(m => m.InvNo).Order());
         Assert.Equal(numbers.SelectMany(n => new[] { n, n }), db.Table<SalesDetail>().ToList().Select(d => d.InvNo).Order());
@@ -236,7 +236,7 @@ public class SellingTests
         using var phone = new Phone();
         phone.Run(Phone.AfterCashVan("tap جديد", "tap مياه - 1", "tap حفظ", "answer OK", "tap جديد", "tap مياه - 1", "tap حفظ", "answer OK",
             "tap بحث", "type txt 1", "tap بحث", "pick ItemsListView 0", "tap تعديل", "tap حفظ", "answer OK"));
-        using var db = new SQLiteConnection(Path.Combine(phone.Data, "elvinia.db3"));
+        using var db = phone.Database();
         Assert.Equal(1, db.Find<SalesMaster>(1).QueNo);
     }
 
