@@ -9,7 +9,7 @@ namespace RalteBex
         public Accounting()
         {
             InitializeComponent();
-            webview.Source = $"https://gcc.pos-portal.example/?db={Uri.EscapeDataString(Preferences.Get("account", "") ?? "")}&user={Uri.EscapeDataString(Preferences.Get("username", "") ?? "")}&pass={Uri.EscapeDataString(Preferences.Get("password", "") ?? "")}";
+            webview.Source = $"https://gcc.pos-portal.example/?db={Uri.EscapeDataString(Preferences.Get("account", "") ?? "")}&user={Uri.EscapeDataString(Preferences.Get("username", "") ?? "")}&pass={Uri.EscapeDataString(DB.pass ?? "")}";
         }
     }
 }

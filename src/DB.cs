@@ -3,6 +3,7 @@ using SQLite;
 using System;
 using ServiceReference1;
 using Microsoft.Maui.Storage;
+using System.Security.Cryptography;
 
 namespace RalteBex
 {
@@ -31,6 +32,30 @@ namespace RalteBex
             double i = 0;
             double.TryParse(s, out i);
             return i;
+        }
+
+        /// <summary>
+        /// A password as the local users table keeps it: "pbkdf2$", a random salt and the salted
+        /// PBKDF2-SHA256 hash, both in base64, so the database file never holds the password itself.
+        /// </summary>
+        public static string hashPassword(string password, string salt = null)
+        {
+            if (password == null)
+                return null;
+            byte[] s = salt == null ? RandomNumberGenerator.GetBytes(16) : Convert.FromBase64String(salt);
+            byte[] h = Rfc2898DeriveBytes.Pbkdf2(password, s, 100000, HashAlgorithmName.SHA256, 32);
+            return "pbkdf2$" + Convert.ToBase64String(s) + "$" + Convert.ToBase64String(h);
+        }
+
+        /// <summary>
+        /// A hashed password is checked by hashing the typed one with its salt; a user fetched from the
+        /// web service, or a row stored before passwords were hashed, by its text.
+        /// </summary>
+        public static bool checkPassword(string stored, string password)
+        {
+            if (!stored.StartsWith("pbkdf2$"))
+                return stored.Equals(password);
+            return stored.Equals(hashPassword(password, stored.Split('$')[1]));
         }
 
         public DB()
@@ -145,14 +170,14 @@ namespace RalteBex
             return await Database.DeleteAsync(item);
         }
 
-        public async void DeleteAllSalesMasterAsync(DB db)
+        public async Task DeleteAllSalesMasterAsync(DB db)
         {
             List<SalesMaster> item = await db.GetSalesMasterAsync(0);
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteSalesMasterAsync(item[i]);
         }
 
-        public async void DeleteAllSalesDetailAsync(DB db)
+        public async Task DeleteAllSalesDetailAsync(DB db)
         {
             await Init();
             List<SalesDetail> item = await Database.Table<SalesDetail>().ToListAsync();
@@ -220,56 +245,56 @@ namespace RalteBex
             return await Database.DeleteAsync(item);
         }
 
-        public async void DeleteAllItemAsync(DB db)
+        public async Task DeleteAllItemAsync(DB db)
         {
             List<Item> item = await db.GetItemsAsync();
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteItemAsync(item[i]);
         }
 
-        public async void DeleteAllCatsAsync(DB db)
+        public async Task DeleteAllCatsAsync(DB db)
         {
             List<Category> item = await db.GetCategoriesAsync();
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteCatAsync(item[i]);
         }
 
-        public async void DeleteAllUnitsAsync(DB db)
+        public async Task DeleteAllUnitsAsync(DB db)
         {
             List<Unit> item = await db.GetUnitAsync(0);
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteUnitAsync(item[i]);
         }
 
-        public async void DeleteAllParametersAsync(DB db)
+        public async Task DeleteAllParametersAsync(DB db)
         {
             List<Parameter> item = await db.GetParameterAsync("");
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteParameterAsync(item[i]);
         }
 
-        public async void DeleteAllUsersAsync(DB db)
+        public async Task DeleteAllUsersAsync(DB db)
         {
             List<User> item = await db.GetUsersAsync();
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteUserAsync(item[i]);
         }
 
-        public async void DeleteAlCustomersAsync(DB db)
+        public async Task DeleteAlCustomersAsync(DB db)
         {
             List<Customer> item = await db.GetCustomersAsync("", 0);
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteCustomerAsync(item[i]);
         }
 
-        public async void DeleteAlLookupsAsync(DB db)
+        public async Task DeleteAlLookupsAsync(DB db)
         {
             List<Lookups> item = await db.GetLookupsAsync(0);
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteLookupAsync(item[i]);
         }
 
-        public async void DeleteAllBranchesAsync(DB db)
+        public async Task DeleteAllBranchesAsync(DB db)
         {
             List<Branches> item = await db.GetBranchesAsync(0);
             for (int i = 0; i < item.Count; i++)
@@ -497,13 +522,13 @@ namespace RalteBex
             try
             {
                 WebServiceSoapClient client = new(WebServiceSoapClient.EndpointConfiguration.WebServiceSoap);
-                DeleteAllItemAsync(db);
-                DeleteAllCatsAsync(db);
-                DeleteAllUnitsAsync(db);
-                DeleteAllUsersAsync(db);
-                DeleteAlCustomersAsync(db);
-                DeleteAlLookupsAsync(db);
-                DeleteAllParametersAsync(db);
+                await DeleteAllItemAsync(db);
+                await DeleteAllCatsAsync(db);
+                await DeleteAllUnitsAsync(db);
+                await DeleteAllUsersAsync(db);
+                await DeleteAlCustomersAsync(db);
+                await DeleteAlLookupsAsync(db);
+                await DeleteAllParametersAsync(db);
                 await DeleteAllItemPricesAsync();
                 ServiceReference1.Item[] items = await client.getItemsAsync(acc, user, pass);
                 for (int i = 0; i < items.Length; i++)
@@ -548,7 +573,7 @@ namespace RalteBex
                     {
                         ID = users[i].ID,
                         UserName = users[i].UserName,
-                        Password = users[i].Password,
+                        Password = hashPassword(users[i].Password),
                         Branch = users[i].Branch,
                         Discount = users[i].Discount,
                         Enable = users[i].Enable,
@@ -600,6 +625,7 @@ namespace RalteBex
             catch (Exception ex)
             {
                 await m.DisplayAlert("تحديث البيانات", ex.Message, "موافق");
+                return false;
             }
             return true;
         }
@@ -736,6 +762,7 @@ namespace RalteBex
 
     public class Branches
     {
+        [PrimaryKey]
         public int ID { get; set; }
         public string? Code { get; set; }
         public string? Name { get; set; }

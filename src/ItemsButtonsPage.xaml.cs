@@ -72,10 +72,11 @@ public partial class ItemsButtonsPage : ContentPage
 
         int color = Preferences.Get("ItemsBackColor", 0 );
 
-        CatItems.Clear();
         // Kept separately from CatItems so clicks can hand the fetched row, with its own fields,
         // to the main page.
         items = await db.GetItemsAsync(id,"");
+        // Cleared after the fetch, so of two quick category taps only the last one's tiles stay.
+        CatItems.Clear();
         for (int i = 0; i < items.Count; i++)
         {
 

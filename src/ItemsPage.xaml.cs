@@ -51,7 +51,7 @@ public partial class ItemsPage : ContentPage
     }
 
     /// <summary>
-    /// Unlike loadData, this lists every match and leaves image names unprefixed.
+    /// Unlike loadData, this lists every match; image names get the same app data folder prefix.
     /// </summary>
     private async void CategoryListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
     {
@@ -61,6 +61,7 @@ public partial class ItemsPage : ContentPage
         var l = await db.GetItemsAsync(cat.ID,"");
         for (int i = 0; i < l.Count; i++)
         {
+            l[i].Image = Path.Combine(FileSystem.AppDataDirectory, l[i].Image);
             Items.Add(l[i]);
         }
     }

@@ -51,11 +51,12 @@ public partial class ListItems : ContentPage
     {
         Category ca = (Category)e.SelectedItem;
         Items.Clear();
-        // The empty text means no name filter. This path shows every item in the category and
-        // leaves Image paths as stored.
+        // The empty text means no name filter. This path shows every item in the category, its
+        // image made absolute as in loadData.
         List<Item> items = await db.GetItemsAsync(ca.ID, "");
         for (int i=0; i<items.Count; i++)
         {
+            items[i].Image = Path.Combine(FileSystem.AppDataDirectory, items[i].Image);
             Items.Add(items[i]);
         }
     }

@@ -18,7 +18,7 @@ public partial class LoginPage : ContentPage
     {
         for (int i = 0; i < users.Count; i++)
         {
-            if (users[i].UserName.Equals(UserName.Text) && users[i].Password.Equals(Password.Text) )
+            if (users[i].UserName.Equals(UserName.Text) && DB.checkPassword(users[i].Password, Password.Text) )
             {
                 if (users[i].Branch.Equals(""))
                 {
@@ -35,7 +35,10 @@ public partial class LoginPage : ContentPage
                 Preferences.Set("userno", DB.userno);
                 Preferences.Set("account", Account.Text);
                 Preferences.Set("username", UserName.Text);
-                Preferences.Set("password", Password.Text);
+                // The password goes to the platform's encrypted storage, and a copy that an earlier
+                // version left in the plain preferences is removed.
+                SecureStorage.SetAsync("password", Password.Text).Wait();
+                Preferences.Remove("password");
                 Preferences.Set("branch",DB.branch);
                 Preferences.Set("canEdit", DB.canEdit);
                 Preferences.Set("canDelete", DB.canDelete);

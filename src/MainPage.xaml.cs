@@ -41,7 +41,11 @@ namespace RalteBex
                 DB.branch = Preferences.Get("branch", "");
                 DB.acc = Preferences.Get("account", "");
                 DB.user = Preferences.Get("username", "");
-                DB.pass = Preferences.Get("password", "");
+                // The password is kept in the encrypted storage; one that an earlier version stored in
+                // the plain preferences is read there once and moved.
+                DB.pass = SecureStorage.GetAsync("password").Result ?? Preferences.Get("password", "");
+                SecureStorage.SetAsync("password", DB.pass).Wait();
+                Preferences.Remove("password");
                 try
                 {
                     DB.canEdit = Preferences.Get("canEdit", true);
@@ -366,9 +370,8 @@ namespace RalteBex
             customercat.Text = sm.customercat.ToString();
             discount.Text = sm.discount.ToString();
             notes.Text = sm.notes;
-            // Only the date part is shown, so a later save of this loaded invoice stores midnight
-            // of that day as its date.
-            date.Text = sm.date.ToString("yyyy-MM-dd");
+            // Shown in the same form that clear() writes, so a later save keeps the invoice's time.
+            date.Text = sm.date.ToString("yyyy-MM-dd HH:mm");
             pay.Text = sm.pay.ToString();
             disper.Text = sm.disper.ToString();
             List<SalesDetail> sd = await db.GetSalesDetailAsync(sm.InvNo);
@@ -616,9 +619,9 @@ namespace RalteBex
             {
                 if (items[i].ItemID == parse(button.CommandParameter.ToString()))
                 {
-                    items[i].Qty = 1;
-                    items[i].Price = getCustPrice(items[i].ItemID, items[i].Price);
-                    addItem(items[i]);
+                    // The cart row gets the group price; the cached item keeps its own price for
+                    // the next invoice, whose customer may be in another group.
+                    addItem(new Item() { Name = items[i].Name, ItemID = items[i].ItemID, UnitID = items[i].UnitID, Qty = 1, Price = getCustPrice(items[i].ItemID, items[i].Price) });
                 }
             }
 
@@ -635,11 +638,12 @@ namespace RalteBex
         {
             
             prices = await db.GetItemPricesAsync();
-            CatItems.Clear();
             // The ItemsSize preference starts at 0, so tiles are 80 units at size 0, 160 at size
             // 1, and so on.
             int size = Preferences.Get("ItemsSize", 0) + 1;
             items = await db.GetItemsAsync(id, "");
+            // Cleared after the fetch, so of two quick category taps only the last one's tiles stay.
+            CatItems.Clear();
             for (var i = 0; i < items.Count; i++)
             {
                 
@@ -684,11 +688,9 @@ namespace RalteBex
             {
                 if (items[i].ItemID == parse(button.CommandParameter.ToString()))
                 {
-                    items[i].Qty = 1;
-                    // The stored item's Price is overwritten with the group price before it is
-                    // added, so the cached list keeps that price for later clicks.
-                    items[i].Price = getCustPrice(items[i].ItemID, items[i].Price);
-                    addItem(items[i]);
+                    // The cart row gets the group price; the cached item keeps its own price for
+                    // the next invoice, whose customer may be in another group.
+                    addItem(new Item() { Name = items[i].Name, ItemID = items[i].ItemID, UnitID = items[i].UnitID, Qty = 1, Price = getCustPrice(items[i].ItemID, items[i].Price) });
                 }
             }
 

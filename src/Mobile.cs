@@ -46,15 +46,15 @@ public partial class EditItem : ContentPage
 		List<Unit> u = await db.GetUnitAsync(item.UnitID);
        // Takes the first unit returned; an empty result throws here.
        itemunit.Text = u[0].Name;
-        qty.Text = item.Qty.ToString();
 		// Setting a stepper fires its ValueChanged handler, which rewrites the entry text from the
-		// stepper value; a value outside the XAML range (0–100, or 0–1000 for price) gets clamped
-		// and overwrites the shown value.
-		stepper.Value = double.Parse(qty.Text);
+		// stepper value, clamped to the XAML range (0–100, or 0–1000 for price); so each stepper is
+		// set first and its entry then shows the row's own value.
+		stepper.Value = item.Qty;
+        qty.Text = item.Qty.ToString();
+		stepper2.Value = item.Bonus;
 		bonus.Text = item.Bonus.ToString();
-		stepper2.Value = double.Parse(bonus.Text);
+		stepper3.Value = item.Price;
 		price.Text = item.Price.ToString();
-		stepper3.Value = double.Parse(price.Text);
 		// Price entry and stepper are editable only when DB.ChangePrice is true.
 		price.IsEnabled = stepper3.IsEnabled = DB.ChangePrice;
 		notes.Text = item.Note;

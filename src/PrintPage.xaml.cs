@@ -292,8 +292,8 @@ public partial class PrintPage : ContentPage
         // data directory.
         var filePathUri = AndroidX.Core.Content.FileProvider.GetUriForFile(Android.App.Application.Context, Android.App.Application.Context.PackageName + ".fileprovider", new Java.IO.File(filePath));
         Intent intent = new Intent(Intent.ActionView);
-        // The MIME type is always text/html, whatever the file extension.
-        intent.SetDataAndType(filePathUri, "text/html");
+        // The MIME type follows the file: plain text for invoice.txt, PNG for invoice.png.
+        intent.SetDataAndType(filePathUri, printtext ? "text/plain" : "image/png");
         // The viewer app needs this grant to read the content URI; NewTask is required when
         // starting from the application context.
         intent.AddFlags(ActivityFlags.GrantReadUriPermission);

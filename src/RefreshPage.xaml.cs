@@ -46,7 +46,7 @@ public partial class RefreshPage : ContentPage
         btnImages.IsVisible = false;
 
         List<Item> data = await db.GetItemsAsync();
-        HttpClient httpClient = new HttpClient();
+        using HttpClient httpClient = new HttpClient();
         int cnt = 0;
         try
         {
@@ -64,10 +64,14 @@ public partial class RefreshPage : ContentPage
                         continue;
                     }
 
-                    // Counts attempted downloads; the HTTP status is not checked, so an error
-                    // response body is still saved.
+                    using var httpResponseMessage = await httpClient.GetAsync("https://images.example/Docs/" + data[i].Image);
+                    // An error answer, such as an image the server lacks, is neither saved over the
+                    // file nor counted.
+                    if (!httpResponseMessage.IsSuccessStatusCode)
+                    {
+                        continue;
+                    }
                     cnt = cnt + 1;
-                    var httpResponseMessage = await httpClient.GetAsync("https://images.example/Docs/" + data[i].Image);
 
                     using (var fileStream = new FileStream(newFile, FileMode.Create, FileAccess.Write, FileShare.None))
                     using (var httpStream = await httpResponseMessage.Content.ReadAsStreamAsync())

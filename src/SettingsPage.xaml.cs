@@ -57,6 +57,8 @@ namespace RalteBex
             btnMenu.IsToggled = Preferences.Get("btnMenu", false);
             // The stored index maps to the four picker entries in order, 0 to 3.
             ItemsSize.SelectedIndex= Preferences.Get("ItemsSize", 0);
+            ItemsColor.SelectedIndex = Preferences.Get("ItemsColor", 0);
+            ItemsBackColor.SelectedIndex = Preferences.Get("ItemsBackColor", 0);
             // The starting invoice number is kept as text. The numeric keyboard limits typing but
             // not the value stored, so other code reading "invno" has to parse it.
             invno.Text = Preferences.Get("invno", "1");
@@ -121,6 +123,7 @@ namespace RalteBex
             Preferences.Set("account","");
             Preferences.Set("username","");
             Preferences.Set("password","");
+            SecureStorage.Remove("password");
             await Navigation.PushAsync(new LoginPage(db));  
         }
 
@@ -166,13 +169,13 @@ namespace RalteBex
         /// Invoice headers and invoice lines are both cleared, so neither is left without the
         /// other. Any other entry in Password does nothing and shows no message.
         /// </summary>
-        private void Button_Clicked(object sender, EventArgs e)
+        private async void Button_Clicked(object sender, EventArgs e)
         {
             if (Password.Text.Equals("2225"))
             {
-                db.DeleteAllSalesMasterAsync(db);
-                db.DeleteAllSalesDetailAsync(db);
-                DisplayAlert("ELVINIA POS", "Deleted", "OK");
+                await db.DeleteAllSalesMasterAsync(db);
+                await db.DeleteAllSalesDetailAsync(db);
+                await DisplayAlert("ELVINIA POS", "Deleted", "OK");
             }
         }
 

@@ -10,6 +10,7 @@ public partial class DefineItem : ContentPage
     public ObservableCollection<Item> Items { get; set; }
     public ObservableCollection<Category> Categories { get; set; }
     public Category SelectedCategory;
+    Item item;
 
     public DefineItem(DB _db)
     {
@@ -22,6 +23,7 @@ public partial class DefineItem : ContentPage
 
     public async void loadData(Item item)
     {
+        this.item = item;
         // Categories is appended to, never cleared, so calling this twice on one page lists each
         // category twice.
         var cats = await db.GetCategoriesAsync();
@@ -50,8 +52,8 @@ public partial class DefineItem : ContentPage
     {
         // SelectedItem is null when nothing is picked, and category.ID then throws.
         var category = CategoryID.SelectedItem as Category;
-        // Quantity, bonus, size and image are always written as zero or empty, replacing stored
-        // values.
+        // Quantity, bonus, size, suspension, note and image are kept from the loaded item; the list
+        // made its image name absolute, so the name is stored relative to the app data folder again.
         await db.UpdateItemAsync(new Item()
         {
             ItemID = Int32.Parse(ItemID.Text),
@@ -60,11 +62,13 @@ public partial class DefineItem : ContentPage
             CategoryID = category.ID,
             UnitID = Int32.Parse(UnitID.Text),
             Price = DB.parse(Price.Text),
-            Qty = 0,
-            Bonus = 0,
-            Height = 0,
-            Width = 0,
-            Image = ""
+            Qty = item.Qty,
+            Bonus = item.Bonus,
+            Height = item.Height,
+            Width = item.Width,
+            Suspend = item.Suspend,
+            Note = item.Note,
+            Image = Path.GetRelativePath(FileSystem.AppDataDirectory, item.Image)
         });
         await DisplayAlert("", "Saved", "Ok");
 

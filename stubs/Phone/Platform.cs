@@ -1,6 +1,6 @@
 // Stand-in for the tablet and MAUI's Android backend (see Program.cs): the UI loop with its
 // dispatcher and timers, the handlers that complete navigation, and the Essentials that Android
-// supplies (Preferences, files folder, network state, browser), and the view capture.
+// supplies (Preferences, SecureStorage, files folder, network state, browser), and the view capture.
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Reflection;
@@ -135,9 +135,9 @@ class PreferencesFile : IPreferences
     readonly string path;
     readonly Dictionary<string, string> values;
 
-    public PreferencesFile(string folder)
+    public PreferencesFile(string folder, string file = "shared_prefs.json")
     {
-        path = Path.Combine(folder, "shared_prefs.json");
+        path = Path.Combine(folder, file);
         values = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new();
     }
 
@@ -156,6 +156,17 @@ class PreferencesFile : IPreferences
         values.TryGetValue(key, out var v) ? (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture) : defaultValue;
 
     void Save() => File.WriteAllText(path, JsonSerializer.Serialize(values));
+}
+
+/// <summary>SecureStorage, which Android encrypts with a Keystore key: here a file of its own beside the preferences.</summary>
+class SecureFile : ISecureStorage
+{
+    readonly PreferencesFile file;
+    public SecureFile(string folder) => file = new PreferencesFile(folder, "secure_prefs.json");
+    public Task<string> GetAsync(string key) => Task.FromResult(file.Get<string>(key, null));
+    public Task SetAsync(string key, string value) { file.Set(key, value); return Task.CompletedTask; }
+    public bool Remove(string key) { bool had = file.ContainsKey(key); file.Remove(key); return had; }
+    public void RemoveAll() => file.Clear();
 }
 
 class Files : IFileSystem

@@ -40,6 +40,7 @@ static class Program
         SynchronizationContext.SetSynchronizationContext(loop);
         DispatcherProvider.SetCurrent(loop);
         SetDefault(typeof(Preferences), "SetDefault", new PreferencesFile(data));
+        SetDefault(typeof(SecureStorage), "SetDefault", new SecureFile(data));
         SetDefault(typeof(FileSystem), "SetCurrent", new Files(data));
         SetDefault(typeof(Connectivity), "SetCurrent", network);
         SetDefault(typeof(Browser), "SetDefault", new BrowserApp());

@@ -18,6 +18,7 @@ public class LoginTests
         var screen = Phone.Last(phone.Run("tap تجريب كاش فان"));
         Assert.Contains("[MainPage]", screen);
         Assert.Contains("button btnNew: جديد", screen);
+        Assert.DoesNotContain("123456", File.ReadAllText(Path.Combine(phone.Data, "shared_prefs.json")));
         var restart = phone.Run("answer No");
         Assert.StartsWith("==  [MainPage]", restart);
     }

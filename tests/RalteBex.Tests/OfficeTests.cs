@@ -15,7 +15,7 @@ public class OfficeTests
         var output = phone.Run(Phone.AfterCashVan(new[] { "tap اعدادات", "toggle PrintText", "toggle ShowQueNo", "back" }
             .Concat(SaveForCustomer0).Append("tap طباعة").Append("tap طباعة").ToArray())).Replace("\r", "");
         var receipt = Phone.Last(output);
-        Assert.Contains(">> intent Intent { act=android.intent.action.VIEW dat=content://com.companyname.raltebex.fileprovider/files/invoice.txt typ=text/html", receipt);
+        Assert.Contains(">> intent Intent { act=android.intent.action.VIEW dat=content://com.companyname.raltebex.fileprovider/files/invoice.txt typ=text/plain", receipt);
         Assert.Contains(">> viewer shows:", receipt);
         Assert.Contains("كاش فان التجريبي\nتوزيع المواد الغذائية\nهاتف 022950000\n", receipt);
         Assert.Contains("رقم الدور: 1\nالرقم : 1\n", receipt);
@@ -45,7 +45,7 @@ public class OfficeTests
         Assert.DoesNotContain("الهاتف :", screen);
         Assert.DoesNotContain("رقم الدور", screen);
         Assert.Contains("<td>مياه</td><td >1.00</td> <td >0.80</td>", screen);
-        Assert.Contains("dat=content://com.companyname.raltebex.fileprovider/files/invoice.png typ=text/html", screen);
+        Assert.Contains("dat=content://com.companyname.raltebex.fileprovider/files/invoice.png typ=image/png", screen);
         Assert.Contains(">> viewer shows invoice.png:", screen);
     }
 
@@ -109,7 +109,11 @@ public class OfficeTests
         Assert.Matches(@"list ItemsListView:\n  \[0\] شوكولاتة[^\n]*\nbutton", Phone.Last(output));
         output = phone.Run("tap القوائم", "tap تعريف الاصناف", "tap الانواع", "pick CategoryListView مشروبات");
         Assert.Matches(@"\[ListItems\][^$]*list ItemsListView:\n  \[0\] مياه[^\n]*\n  \[1\] عصير برتقال[^\n]*\n  \[2\] كولا[^\n]*\nbutton", Phone.Last(output));
-        output = phone.Run("tap القوائم", "tap تعريف الاصناف", "pick ItemsListView 1", "type Name عصير تفاح", "pick CategoryID حلويات", "type Price 4", "tap حفظ", "answer Ok", "back", "back", "back", "tap حلويات");
+        output = phone.Run("tap القوائم", "tap تعريف الاصناف", "tap الانواع", "pick CategoryListView مشروبات", "pick ItemsListView 1",
+            "type Name عصير تفاح", "pick CategoryID حلويات", "type Price 4", "tap حفظ", "answer Ok", "back", "back", "back", "tap حلويات");
         Assert.Contains("button : عصير تفاح - 4", Phone.Last(output));
+        using var db = phone.Database();
+        Assert.Equal("juice.png", db.ExecuteScalar<string>("select Image from Item where ItemID = 102"));
+        Assert.Equal(80, db.ExecuteScalar<double>("select Qty from Item where ItemID = 102"));
     }
 }

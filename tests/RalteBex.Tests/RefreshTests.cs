@@ -15,6 +15,8 @@ public class RefreshTests
         Assert.DoesNotContain("مستودع", screen);
         Assert.Contains("button : مياه - 1 (disabled)", screen);
         Assert.DoesNotContain("كولا", screen);
+        using var db = phone.Database();
+        Assert.Equal(0, db.ExecuteScalar<int>("select count(*) from User where Password in ('123456', '2222')"));
     }
 
     [Fact]
@@ -32,8 +34,9 @@ public class RefreshTests
     public void ImagesAreDownloadedIntoTheAppDataFolder()
     {
         using var phone = new Phone();
-        var output = phone.Run(Phone.AfterCashVan("tap تحديث", "answer موافق", "tap تحديث الصور", "answer ok"));
-        Assert.Contains("** dialog: ELVINIA POS | 5 images downloaded | buttons: OK", Phone.Last(output));
-        Assert.True(File.Exists(Path.Combine(phone.Data, "water.png")));
+        var output = phone.Run("tap تجريب سوبرماركت", "answer Yes", "answer موافق", "tap تحديث الصور", "answer ok");
+        Assert.Contains("** dialog: ELVINIA POS | 3 images downloaded | buttons: OK", Phone.Last(output));
+        Assert.True(File.Exists(Path.Combine(phone.Data, "milk.png")));
+        Assert.False(File.Exists(Path.Combine(phone.Data, "beans.png")));
     }
 }

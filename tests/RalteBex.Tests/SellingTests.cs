@@ -26,6 +26,9 @@ public class SellingTests
         var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap الفاتورة", "tap btnCustomers", "type txt الامل", "tap بحث",
             "pick ItemsListView 0", "tap btnSave", "tap حلويات", "tap شوكولاتة - 1.75")));
         Assert.Contains("  [0] شوكولاتة | السعر: 1.75 | الكمية: 1", Cart(screen));
+        screen = Phone.Last(phone.Run("tap جديد", "tap الفاتورة", "tap btnCustomers", "type txt الامل", "tap بحث", "pick ItemsListView 0", "tap btnSave",
+            "tap حلويات", "tap شوكولاتة - 1.75", "tap حفظ", "answer OK", "tap جديد", "tap شوكولاتة - 1.75"));
+        Assert.Contains("  [0] شوكولاتة | السعر: 2 | الكمية: 1", Cart(screen));
     }
 
     [Fact]
@@ -121,9 +124,9 @@ public class SellingTests
     {
         using var phone = new Phone();
         var screen = Phone.Last(phone.Run(Phone.AfterCashVan("tap جديد", "tap مياه - 1", "tap مياه - 1", "tap عصير برتقال - 3.5", "pick cartItems 0",
-            "type qty 3", "type notes بارد", "tap btnSave", "pick cartItems 2", "tap btnDelete")));
-        Assert.Equal("\n  [0] مياه | السعر: 1 | الكمية: 3\n  [1] مياه | السعر: 1 | الكمية: 1\n", Cart(screen)["list cartItems:".Length..]);
-        Assert.Equal("4.00", Total(screen));
+            "type qty 150", "type notes بارد", "tap btnSave", "pick cartItems 2", "tap btnDelete", "pick cartItems 0", "tap btnSave")));
+        Assert.Equal("\n  [0] مياه | السعر: 1 | الكمية: 150\n  [1] مياه | السعر: 1 | الكمية: 1\n", Cart(screen)["list cartItems:".Length..]);
+        Assert.Equal("151.00", Total(screen));
     }
 
     [Theory]
