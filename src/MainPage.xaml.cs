@@ -43,9 +43,13 @@ namespace RalteBex
                 DB.user = Preferences.Get("username", "");
                 // The password is kept in the encrypted storage; one that an earlier version stored in
                 // the plain preferences is read there once and moved.
-                DB.pass = SecureStorage.GetAsync("password").Result ?? Preferences.Get("password", "");
-                SecureStorage.SetAsync("password", DB.pass).Wait();
-                Preferences.Remove("password");
+                DB.pass = SecureStorage.GetAsync("password").Result;
+                if (DB.pass == null)
+                {
+                    DB.pass = Preferences.Get("password", "");
+                    SecureStorage.SetAsync("password", DB.pass).Wait();
+                    Preferences.Remove("password");
+                }
                 try
                 {
                     DB.canEdit = Preferences.Get("canEdit", true);
