@@ -24,7 +24,6 @@ using static Microsoft.Maui.ApplicationModel.Permissions;
 namespace RalteBex;
 
 [XamlCompilation(XamlCompilationOptions.Compile)]
-#region EditItem
 public partial class EditItem : ContentPage
 {
 	MainPage m;
@@ -108,7 +107,6 @@ public partial class EditItem : ContentPage
 
 
 }
-#endregion
 
 public class BluetoothDevice
 {
