@@ -280,14 +280,14 @@ namespace RalteBex
                 await db.DeleteUserAsync(item[i]);
         }
 
-        public async Task DeleteAlCustomersAsync(DB db)
+        public async Task DeleteAllCustomersAsync(DB db)
         {
             List<Customer> item = await db.GetCustomersAsync("", 0);
             for (int i = 0; i < item.Count; i++)
                 await db.DeleteCustomerAsync(item[i]);
         }
 
-        public async Task DeleteAlLookupsAsync(DB db)
+        public async Task DeleteAllLookupsAsync(DB db)
         {
             List<Lookups> item = await db.GetLookupsAsync(0);
             for (int i = 0; i < item.Count; i++)
@@ -449,7 +449,7 @@ namespace RalteBex
             return "";
         }
 
-        public async Task<bool> uploadData(MainPage m, string a, string u, string p, SalesMaster sm, List<SalesDetail> sd)
+        public async Task<bool> uploadData(MainPage m, string account, string userName, string password, SalesMaster sm, List<SalesDetail> sd)
         {
             await Init();
             try
@@ -479,7 +479,7 @@ namespace RalteBex
                     sdt[i].Bonus = sd[i].Bonus;
                     sdt[i].Note = sd[i].Note;
                 }
-                return await client.uploadInvoiceAsync(a, u, p, sm1, sdt);
+                return await client.uploadInvoiceAsync(account, userName, password, sm1, sdt);
             }
             catch (Exception ex)
             {
@@ -488,14 +488,14 @@ namespace RalteBex
             return false;
         }
 
-        public async Task<List<User>> getUsers(string a, string u, string p)
+        public async Task<List<User>> getUsers(string account, string userName, string password)
         {
             await Init();
             try
             {
                 WebServiceSoapClient client = new(WebServiceSoapClient.EndpointConfiguration.WebServiceSoap);
 
-                ServiceReference1.User[] users = await client.getUsersAsync(a, u, p);
+                ServiceReference1.User[] users = await client.getUsersAsync(account, userName, password);
                 List<User> l = new();
                 for (int i = 0; i < users.Length; i++)
                     l.Add(new User
@@ -526,8 +526,8 @@ namespace RalteBex
                 await DeleteAllCatsAsync(db);
                 await DeleteAllUnitsAsync(db);
                 await DeleteAllUsersAsync(db);
-                await DeleteAlCustomersAsync(db);
-                await DeleteAlLookupsAsync(db);
+                await DeleteAllCustomersAsync(db);
+                await DeleteAllLookupsAsync(db);
                 await DeleteAllParametersAsync(db);
                 await DeleteAllItemPricesAsync();
                 ServiceReference1.Item[] items = await client.getItemsAsync(acc, user, pass);

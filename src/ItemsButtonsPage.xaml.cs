@@ -97,7 +97,7 @@ public partial class ItemsButtonsPage : ContentPage
     /// qty is shared by every tile: whichever quantity Entry was edited last applies to any product
     /// tapped.
     /// </summary>
-    private void L_Clicked(object sender, EventArgs e)
+    private void btnImage_Clicked(object sender, EventArgs e)
     {
         ImageButton B = sender as ImageButton;
         for (int i = 0; i < items.Count; i++)

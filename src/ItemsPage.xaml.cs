@@ -39,10 +39,10 @@ public partial class ItemsPage : ContentPage
         // navigation returns.
         await Navigation.PopAsync(true);
 
-        Item is_ = (Item)e.SelectedItem;
+        Item item = (Item)e.SelectedItem;
         // Always sets the quantity to one unit before passing the item to the main page's order.
-        is_.Qty = 1;
-        m.addItem(is_);
+        item.Qty = 1;
+        m.addItem(item);
     }
 
     private async void Button_Clicked(object sender, EventArgs e)

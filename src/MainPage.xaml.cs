@@ -685,7 +685,7 @@ namespace RalteBex
             return defprice;
         }
 
-        private void L_Clicked(object sender, EventArgs e)
+        private void btnImage_Clicked(object sender, EventArgs e)
         {
             var button = sender as ImageButton;
             for (int i = 0; i < items.Count; i++)
@@ -804,13 +804,13 @@ namespace RalteBex
 
                 var imageButton = new ImageButton();
                 imageButton.SetBinding(ImageButton.SourceProperty, "Image");
-                // No Command is bound, so this only carries ItemID for L_Clicked to read from the
-                // sender.
+                // No Command is bound, so this only carries ItemID for btnImage_Clicked to read from
+                // the sender.
                 imageButton.SetBinding(ImageButton.CommandParameterProperty, "ItemID");
                 imageButton.BorderWidth = 1;
                 imageButton.SetBinding(VisualElement.HeightRequestProperty, "Height");
                 imageButton.SetBinding(VisualElement.WidthRequestProperty, "Width");
-                imageButton.Clicked += L_Clicked;
+                imageButton.Clicked += btnImage_Clicked;
                 layout.Children.Add(imageButton);
 
                 var itemButton = new Button();
