@@ -26,7 +26,6 @@ public partial class CustomersPage : ContentPage
         Items = new ObservableCollection<Customer>();
         LookupsItems = new ObservableCollection<Lookups>();
         BindingContext = this;
-        db = db;
       
         loadCities();
         // In city mode the customer list and search stay hidden until a city is picked.

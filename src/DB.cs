@@ -139,29 +139,25 @@ namespace RalteBex
         public async Task<int> SaveSalesDetailAsync(SalesDetail sd)
         {
             await Init();
-            int x = await Database.InsertAsync(sd);
-            return x;
+            return await Database.InsertAsync(sd);
         }
 
         public async Task<int> SaveSalesMasterAsync(SalesMaster sm)
         {
             await Init();
-            int x = await Database.InsertAsync(sm);
-            return x;
+            return await Database.InsertAsync(sm);
         }
 
         public async Task<int> SaveTransMasterAsync(TransMaster sm)
         {
             await Init();
-            int x = await Database.InsertAsync(sm);
-            return x;
+            return await Database.InsertAsync(sm);
         }
 
         public async Task<int> UpdateSalesMasterAsync(SalesMaster sm)
         {
             await Init();
-            int x = await Database.UpdateAsync(sm);
-            return x;
+            return await Database.UpdateAsync(sm);
         }
 
         public async Task<int> DeleteSalesMasterAsync(SalesMaster item)
