@@ -1,6 +1,6 @@
 namespace RalteBex.Tests;
 
-/// <summary>Job 1: start and log in.</summary>
+/// <summary>Starting and logging in.</summary>
 public class LoginTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 namespace RalteBex.Tests;
 
-/// <summary>Jobs 12, 13, 15, 16 and 17: print, cash close, settings, accounting portal, define items.</summary>
+/// <summary>Print, cash close, settings, accounting portal, define items.</summary>
 public class OfficeTests
 {
     static readonly string[] SaveForCustomer0 =

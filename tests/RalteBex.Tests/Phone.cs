@@ -34,7 +34,7 @@ public sealed class Phone : IDisposable
         return output.Result;
     }
 
-    /// <summary>Logs in with the cash-van trial button and downloads the account's data (jobs 1 and 2).</summary>
+    /// <summary>Logs in with the cash-van trial button and downloads the account's data.</summary>
     public static readonly string[] CashVan = { "tap تجريب كاش فان", "answer Yes", "answer موافق", "tap خروج" };
 
     /// <summary>Commands after the cash-van start.</summary>

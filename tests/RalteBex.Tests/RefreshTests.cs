@@ -1,6 +1,6 @@
 namespace RalteBex.Tests;
 
-/// <summary>Jobs 2 and 3: refresh the data, download item images.</summary>
+/// <summary>Refreshing the data and downloading the item images.</summary>
 public class RefreshTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using SQLite;
 
 namespace RalteBex.Tests;
 
-/// <summary>Jobs 4 to 11: catalogue, new invoice, adding items, cart lines, header, save, find/edit/delete.</summary>
+/// <summary>Selling: catalogue, new invoice, adding items, cart lines, header, save, find/edit/delete.</summary>
 public class SellingTests
 {
     static string Cart(string screen) => screen[screen.IndexOf("list cartItems:")..screen.IndexOf("label total:")];

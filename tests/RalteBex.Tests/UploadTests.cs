@@ -1,6 +1,6 @@
 namespace RalteBex.Tests;
 
-/// <summary>Job 14: upload invoices to the back office.</summary>
+/// <summary>Uploading invoices to the back office.</summary>
 public class UploadTests
 {
     static string[] SaveInvoice(string note) => new[]
